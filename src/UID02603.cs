@@ -90,10 +90,7 @@ namespace Ixlelin.UserPanel
                     // With no column chosen, the lookup searches VART_CODE only.
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "VART_CODE";
                     _UID02603EV.ZZPanels["UID02603E", "lookup"] = _UID02603EV.ZZLookup;
-                    // Stores the lookup text, not "VART_CODE", as the column; after ACTIVETAB
-                    // restores it, ZZWebOption is no longer empty and the next lookup takes the
-                    // named-column branch with that text as the column.
-                    _UID02603EV.ZZPanels["UID02603E", "column"] = _UID02603EV.ZZLookup;
+                    _UID02603EV.ZZPanels["UID02603E", "column"] = _UID02603EV.ZZWebOption;
                 }
 
             }
