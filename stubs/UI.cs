@@ -347,7 +347,7 @@ namespace Ixlelin.Framework.UI
 
         public void Render(HtmlTextWriter writer)
         {
-            writer.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"/><title>" + UID_CODE + "</title><script>" + Script + "</script></head>");
+            writer.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\"/><title>" + UID_CODE + "</title><script>" + Script + "</script><style>tr.mark{background:#ff9}</style></head>");
             writer.Write("<body><form method=\"post\" action=\"?\"><h1><a href=\"#\" onclick=\"return ev('RETRIEVE;ACTIVETAB','VIEW','VIEW','')\">{0}</a></h1>", UID_CODE);
             foreach (LogisticException exception in Exceptions)
                 writer.Write("<p class=\"error\">{0} {1} {2}</p>", HttpUtility.HtmlEncode(exception.Name), HttpUtility.HtmlEncode(exception.Logistic), HttpUtility.HtmlEncode(exception.Refx));
