@@ -357,9 +357,8 @@ namespace Ixlelin.UserPanel
 
             finally
             {
-                // If the StreamContext constructor throws, Trans may not have been assigned here,
-                // and Close in finally then runs on whatever Trans holds.
-                Trans.Close();
+                // If the StreamContext constructor throws, Trans has not been assigned here.
+                if (Trans != null) Trans.Close();
                 ZZTrace.Debug(ZFILE_NAME, "Finally");
             }
 

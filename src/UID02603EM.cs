@@ -102,7 +102,7 @@ namespace Ixlelin.UserPanel
             
             QueryRows objQueryRows = new QueryRows(this.Trans);
             objQueryRows.CommandText = oZZQLite.SQLStatement;
-            objQueryRows.Top = 10;
+            objQueryRows.Top = objEventArgs.Top;
             objQueryRows.Open();
             //--------------------------------------------------------------------------------
             // 建立 WXF

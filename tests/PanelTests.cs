@@ -249,6 +249,9 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Equal(new object[] { "B1", "B2" }, grid.Rows.ConvertAll(row => row["VART_CODE"]));
             Assert.Equal(new UID02603EE { ROLE_CODE = "R", VART_CODE = "B1" }.PK_DATA, grid.Rows[0]["PK_DATA"]);
             Assert.Equal(5, grid.Columns.Count);
+            Rows("B3", "B4", "B5", "B6", "B7", "B8", "B9", "B10", "B11", "B12");
+            args.Top = 11;
+            Assert.Equal(11, model.Search(args, new UID02603EE()).Wxf.Rows.Count);
         }
 
         [Fact]
