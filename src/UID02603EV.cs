@@ -89,7 +89,7 @@ namespace Ixlelin.UserPanel
 		{
 			// The role typed in the form is taken first; on a first load it may be replaced by the
 			// role passed in the request.
-			_UID02603EEntity.ROLE_CODE=_Convert.ToString((object)(objZNVARTBM_ROLE_CODE.Text));
+			_UID02603EEntity.ROLE_CODE=_Convert.ToString(objZNVARTBM_ROLE_CODE.Text);
 			// An empty "IsPostBack" marks a first load. Only then may a request value override the
 			// form, and only when that value is non-empty, so a posted edit is never overwritten
 			// by the incoming link.
@@ -102,7 +102,7 @@ namespace Ixlelin.UserPanel
 			}
 			// Same rule as the role code: the form value wins on postback, and the "lnk_" request
 			// value wins only on a first load.
-			_UID02603EEntity.VART_CODE=_Convert.ToString((object)(objZNVARTBM_VART_CODE.Text));
+			_UID02603EEntity.VART_CODE=_Convert.ToString(objZNVARTBM_VART_CODE.Text);
 			if (_STATUS_DATA["IsPostBack"] == "")
 			{
 				if (ZZGeneral.XRequest("lnk_ZNVARTBM_VART_CODE") != "")
@@ -110,11 +110,11 @@ namespace Ixlelin.UserPanel
 					_UID02603EEntity.VART_CODE=ZZGeneral.XRequest("lnk_ZNVARTBM_VART_CODE");
 				}
 			}
-			_UID02603EEntity.VART_VALUE=_Convert.ToString((object)(objZNVARTBM_VART_VALUE.Text));
-			_UID02603EEntity.VART_NAME01=_Convert.ToString((object)(objZNVARTBM_VART_NAME01.Text));
+			_UID02603EEntity.VART_VALUE=_Convert.ToString(objZNVARTBM_VART_VALUE.Text);
+			_UID02603EEntity.VART_NAME01=_Convert.ToString(objZNVARTBM_VART_NAME01.Text);
 			// The checkbox state travels as text and is turned back into a bool here; getValue
 			// writes it out again through ToString.
-			_UID02603EEntity.ACTIVE_BIT=_Convert.ToBoolean((object)(objZNVARTBM_ACTIVE_BIT.Text));
+			_UID02603EEntity.ACTIVE_BIT=_Convert.ToBoolean(objZNVARTBM_ACTIVE_BIT.Text);
 		} //Methods-setValue
 
 		/// <summary>
@@ -124,13 +124,13 @@ namespace Ixlelin.UserPanel
 		/// </summary>
 		public void getValue()
 		{
-			objWebPanels[UID_CODE,"XROLE_CODE"]=_Convert.ToString((object)(_UID02603EEntity.ROLE_CODE));
-			objWebPanels[UID_CODE,"XVART_CODE"]=_Convert.ToString((object)(_UID02603EEntity.VART_CODE));
-			objZNVARTBM_ROLE_CODE.Text=_Convert.ToString((object)(_UID02603EEntity.ROLE_CODE));
-			objZNVARTBM_VART_CODE.Text=_Convert.ToString((object)(_UID02603EEntity.VART_CODE));
-			objZNVARTBM_VART_VALUE.Text=_Convert.ToString((object)(_UID02603EEntity.VART_VALUE));
-			objZNVARTBM_VART_NAME01.Text=_Convert.ToString((object)(_UID02603EEntity.VART_NAME01));
-			objZNVARTBM_ACTIVE_BIT.Text=_Convert.ToString((object)(_UID02603EEntity.ACTIVE_BIT));
+			objWebPanels[UID_CODE,"XROLE_CODE"]=_Convert.ToString(_UID02603EEntity.ROLE_CODE);
+			objWebPanels[UID_CODE,"XVART_CODE"]=_Convert.ToString(_UID02603EEntity.VART_CODE);
+			objZNVARTBM_ROLE_CODE.Text=_Convert.ToString(_UID02603EEntity.ROLE_CODE);
+			objZNVARTBM_VART_CODE.Text=_Convert.ToString(_UID02603EEntity.VART_CODE);
+			objZNVARTBM_VART_VALUE.Text=_Convert.ToString(_UID02603EEntity.VART_VALUE);
+			objZNVARTBM_VART_NAME01.Text=_Convert.ToString(_UID02603EEntity.VART_NAME01);
+			objZNVARTBM_ACTIVE_BIT.Text=_Convert.ToString(_UID02603EEntity.ACTIVE_BIT);
 			// The security and audit captions are display only. setValue never reads them back, so
 			// they are not written to the entity.
 			objZNVARTBM_USECURITY_CODE1.Text=_UID02603EEntity.USECURITY_CODE1;
