@@ -40,7 +40,7 @@ namespace Ixlelin.UserPanel
         public override void OnRetrieve(string cDefined_Code)
         {
             _XEventArgs.UDEF_CODE = cDefined_Code;
-            UID02603EE objEntity = (UID02603EE)_UID02603EV.Entity;
+            UID02603EE objEntity = _UID02603EV.Entity;
             string cMulSeparator;
             Ixlelin.Framework.Util.Spliter objSpliter ;
             
@@ -110,7 +110,7 @@ namespace Ixlelin.UserPanel
                 objEntity.ROLE_CODE = objSpliter["ROLE_CODE"];
                 objEntity.VART_CODE = objSpliter["VART_CODE"];
             }
-            else if (("ACTIVETAB") == cDefined_Code)
+            else if (cDefined_Code == "ACTIVETAB")
             {
                 // Restores the lookup text, column, stage and view status that were saved in the
                 // panel context, so a tab switch shows the same state as before.
@@ -144,7 +144,7 @@ namespace Ixlelin.UserPanel
             ZZTrace.Debug(ZFILE_NAME, objRetEntity.ROLE_CODE);
             ZZTrace.Debug(ZFILE_NAME, objRetEntity.VART_CODE);
 
-            if (("LOOKUP") == cDefined_Code)
+            if (cDefined_Code == "LOOKUP")
             {
 
                 // The view keeps the previous entity unless the retrieve is verified; exceptions
@@ -372,8 +372,6 @@ namespace Ixlelin.UserPanel
         {
 
             _UID02603EV.OnInit(objHttpContext);
-            DbName = _UID02603EV.DbName;
-
             DbName = _UID02603EV.DbName;
             ZZEventArgs = _UID02603EV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02603EV.ZZVIEW_STATUS_CODE;
