@@ -116,7 +116,6 @@ namespace Ixlelin.UserPanel
             objWxf.XDeclareFinal();
             //--------------------------------------------------------------------------------
             string zPK_DATA = "";
-            AttributeMapping oAttributeMapping1;
             ZZCOLUMN xZZCOLUMN = new ZZCOLUMN();
             xZZCOLUMN.Trans = this.Trans;
             for (; !objQueryRows.EOF; objQueryRows.MoveNext())
@@ -127,17 +126,16 @@ namespace Ixlelin.UserPanel
                 object zVALUE;
                 foreach (AttributeMapping oAttributeMapping in oZZQLite.AttributeMappings)
                 {
-                    oAttributeMapping1 = oAttributeMapping;
                     zVALUE = objQueryRows[xdx];
                     //-------------------------------------------------------------------------
-                    objWxf[oAttributeMapping1.Name] = zVALUE;
+                    objWxf[oAttributeMapping.Name] = zVALUE;
                     //-------------------------------------------------------------------------
                     #region "PK_DATA"
-                    xZZCOLUMN.getDefault(oAttributeMapping1.TableName, oAttributeMapping1.ColumnName);
+                    xZZCOLUMN.getDefault(oAttributeMapping.TableName, oAttributeMapping.ColumnName);
                     if (xZZCOLUMN.PK_COLUMN_BIT)
                     {
                         if (zPK_DATA != "") { zPK_DATA += "|"; }
-                        zPK_DATA += ZZGeneral.Base64Encoder(oAttributeMapping1.ColumnName + "=" + zVALUE);
+                        zPK_DATA += ZZGeneral.Base64Encoder(oAttributeMapping.ColumnName + "=" + zVALUE);
                     }
                     #endregion
                     xdx++;
